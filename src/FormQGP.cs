@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.IO;
 using System.Data;
+using ExcelDataReader;
 
 namespace K3QGPTool
 {
@@ -447,6 +448,55 @@ namespace K3QGPTool
                             DataFlag = -1;
                         }
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fills the grid from the first worksheet. Its first row holds titles; a column whose
+        /// title is a grid column's header text fills that column. Rows with no item number are
+        /// skipped.
+        /// </summary>
+        private void readExcel(string fileName)
+        {
+            dataGridView1.Rows.Clear();
+            using (FileStream stream = File.Open(fileName, FileMode.Open, FileAccess.Read))
+            using (IExcelDataReader reader = ExcelReaderFactory.CreateReader(stream))
+            {
+                if (!reader.Read())
+                    return;
+
+                List<DataGridViewColumn> columns = new List<DataGridViewColumn>();
+                for (int c = 0; c < reader.FieldCount; c++)
+                {
+                    string title = Convert.ToString(reader.GetValue(c)).Trim();
+                    DataGridViewColumn column = null;
+                    foreach (DataGridViewColumn gridColumn in dataGridView1.Columns)
+                    {
+                        if (gridColumn.HeaderText == title)
+                            column = gridColumn;
+                    }
+                    columns.Add(column);
+                }
+
+                int numberIdx = columns.IndexOf(ItemNumber);
+                while (numberIdx >= 0 && reader.Read())
+                {
+                    if (Convert.ToString(reader.GetValue(numberIdx)).Trim() == "")
+                        continue;
+
+                    int rowIdx = dataGridView1.Rows.Add();
+                    foreach (DataGridViewColumn gridColumn in dataGridView1.Columns)
+                    {
+                        if (gridColumn is DataGridViewTextBoxColumn)
+                            dataGridView1[gridColumn.Index, rowIdx].Value = "";
+                    }
+                    for (int c = 0; c < columns.Count; c++)
+                    {
+                        if (columns[c] != null)
+                            dataGridView1[columns[c].Index, rowIdx].Value = Convert.ToString(reader.GetValue(c)).Trim();
+                    }
+                    dataGridView1["ItemName", rowIdx].Tag = 0;
                 }
             }
         }

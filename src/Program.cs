@@ -26,7 +26,7 @@ namespace K3QGPTool
                 RegFlag = software.JugeSoftWareIsLegal();
                 ProductNo = CRefHelpercs.GetProductNo();
                 CustomerName = CRefHelpercs.GetCustomerName();
-                Application.Run(new FormQGP());
+                Application.Run(RegFlag > 0 ? (Form)new FormQGP() : new FormActive());
             }
         }
     }

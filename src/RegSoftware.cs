@@ -62,7 +62,7 @@ namespace K3QGPTool
                 }
                 string date = DateTime.Now.ToString("yyyy-MM-dd");
                 string str3 = this.Encryption(date);
-                key2.SetValue("LoginTime ", str3);
+                key2.SetValue("LoginTKds", str3);
                 return (days + 1);
             }
             catch
