@@ -370,7 +370,7 @@ namespace K3QGPTool
                                     // auxiliary property, where a Tag of "0" matches any value.
                                     if (dataGridView1["ItemNumber", i].Value.ToString() == (reader["FNumber"] == null ? "" : reader["FNumber"].ToString())
                                         && ((dataGridView1["StockName", i].Value == null ? "" : dataGridView1["StockName", i].Value.ToString()) == (reader["FStockName"] == null ? "" : reader["FStockName"].ToString()))
-                                        && ((dataGridView1["StockPlaceName", i].Value == null || dataGridView1["StockPlaceName", i].Value.ToString() == "") ? "*" : dataGridView1["StockPlaceName", i].Value.ToString()) == (reader["FStockPlaceName"] == null ? "*" : reader["FStockPlaceName"].ToString())
+                                        && ((dataGridView1["StockPlaceName", i].Value == null || dataGridView1["StockPlaceName", i].Value.ToString() == "") ? "*" : dataGridView1["StockPlaceName", i].Value.ToString()) == (reader["FStockPlaceName"] is DBNull ? "*" : reader["FStockPlaceName"].ToString())
                                         && (dataGridView1["ItemName", i].Tag.ToString() == "0" || dataGridView1["ItemName", i].Tag.ToString() == reader["FAuxPropid"].ToString()))
                                     {
                                         dataGridView1["StockName", i].Tag = reader["FStockID"];
@@ -418,7 +418,8 @@ namespace K3QGPTool
                                 if (!hasFind)
                                 {
                                     dataGridView1.Rows.Add(1);
-                                    int rowIdx = dataGridView1.Rows.GetLastRow(DataGridViewElementStates.None);
+                                    // Mono's GetLastRow(DataGridViewElementStates.None) answers -1.
+                                    int rowIdx = dataGridView1.Rows.Count - 1;
                                     dataGridView1["ItemNumber", rowIdx].Value = reader["FNumber"];
                                     dataGridView1["ItemNumber", rowIdx].Tag = reader["FItemID"];
                                     dataGridView1["ItemName", rowIdx].Value = reader["FName"];
