@@ -66,6 +66,7 @@ namespace CloudService
                 {
                     throw new InvalidOperationException("No such call: " + name);
                 }
+                Console.WriteLine(name + ": " + result);
                 context.Response.ContentType = "text/xml; charset=utf-8";
                 text = new XDocument(new XElement(Soap + "Envelope", new XElement(Soap + "Body",
                     new XElement(call.Name.Namespace + (name + "Response"), new XElement(call.Name.Namespace + (name + "Result"), result))))).ToString();
