@@ -72,14 +72,21 @@ namespace SqlServer
                             return;
                         }
                         byte[] reply;
-                        switch (type)
+                        try
                         {
-                            case 18: reply = PreLogin(); break;
-                            case 16: reply = Login(); break;
-                            case 1: reply = Batch(Encoding.Unicode.GetString(message, HeadersLength(message), message.Length - HeadersLength(message))); break;
-                            case 3: reply = Rpc(message); break;
-                            case 6: reply = Done(0xFD, 0x20, 0); break;
-                            default: reply = Error("Unsupported request type " + type); break;
+                            switch (type)
+                            {
+                                case 18: reply = PreLogin(); break;
+                                case 16: reply = Login(); break;
+                                case 1: reply = Batch(Encoding.Unicode.GetString(message, HeadersLength(message), message.Length - HeadersLength(message))); break;
+                                case 3: reply = Rpc(message); break;
+                                case 6: reply = Done(0xFD, 0x20, 0); break;
+                                default: throw new NotSupportedException("Unsupported request type " + type);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            reply = Error(ex.Message);
                         }
                         Send(stream, reply);
                     }
@@ -249,6 +256,8 @@ namespace SqlServer
         /// </summary>
         private static byte[] Batch(string sql)
         {
+            // ISNULL is a keyword of SQLite, whose IFNULL is T-SQL's ISNULL.
+            sql = Regex.Replace(sql, @"\bisnull\s*\(", "ifnull(", RegexOptions.IgnoreCase);
             Match create = Regex.Match(sql, @"^\s*CREATE\s+PROC(?:EDURE)?\s+(?:\[?dbo\]?\.)?\[?(\w+)\]?(.*?)\bAS\b(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             Match drop = Regex.Match(sql, @"\bDROP\s+PROC(?:EDURE)?\s+(?:\[?dbo\]?\.)?\[?(\w+)", RegexOptions.IgnoreCase);
             lock (procedures)
@@ -268,14 +277,7 @@ namespace SqlServer
                 {
                     return Done(0xFD, 0, 0);
                 }
-                try
-                {
-                    return Run(sql);
-                }
-                catch (SqliteException ex)
-                {
-                    return Error(ex.Message);
-                }
+                return Run(sql);
             }
         }
 
@@ -303,23 +305,16 @@ namespace SqlServer
                 {
                     return Error("Could not find stored procedure '" + name + "'.");
                 }
-                try
+                using (SqliteCommand command = db.CreateCommand())
                 {
-                    using (SqliteCommand command = db.CreateCommand())
+                    command.CommandText = procedure.Body;
+                    foreach (string parameter in procedure.Names)
                     {
-                        command.CommandText = procedure.Body;
-                        foreach (string parameter in procedure.Names)
-                        {
-                            object value;
-                            command.Parameters.AddWithValue(parameter, values.TryGetValue(parameter, out value) && value != null ? value : DBNull.Value);
-                        }
-                        int rows = command.ExecuteNonQuery();
-                        return new byte[] { 0x79, 0, 0, 0, 0 }.Concat(Done(0xFE, DONE_COUNT, Math.Max(rows, 0))).ToArray();
+                        object value;
+                        command.Parameters.AddWithValue(parameter, values.TryGetValue(parameter, out value) && value != null ? value : DBNull.Value);
                     }
-                }
-                catch (SqliteException ex)
-                {
-                    return Error(ex.Message);
+                    int rows = command.ExecuteNonQuery();
+                    return new byte[] { 0x79, 0, 0, 0, 0 }.Concat(Done(0xFE, DONE_COUNT, Math.Max(rows, 0))).ToArray();
                 }
             }
         }
@@ -392,7 +387,7 @@ namespace SqlServer
                     }
                     return encoding.GetString(text.ToArray());
                 default:
-                    throw new SqliteException("Unsupported parameter type 0x" + type.ToString("X2"), 0);
+                    throw new NotSupportedException("Unsupported parameter type 0x" + type.ToString("X2"));
             }
         }
 
@@ -406,15 +401,14 @@ namespace SqlServer
             BinaryWriter w = new BinaryWriter(data);
             using (SqliteCommand command = db.CreateCommand())
             {
-                // ISNULL is a keyword of SQLite, whose IFNULL is T-SQL's ISNULL.
-                command.CommandText = Regex.Replace(sql, @"\bisnull\s*\(", "ifnull(", RegexOptions.IgnoreCase);
+                command.CommandText = sql;
                 using (SqliteDataReader reader = command.ExecuteReader())
                 {
                     bool more = reader.FieldCount > 0;
                     while (more)
                     {
                         List<object[]> rows = new List<object[]>();
-                        byte[] types = new byte[reader.FieldCount];
+                        byte[] types = Enumerable.Repeat(NVARCHAR, reader.FieldCount).ToArray();
                         while (reader.Read())
                         {
                             object[] row = new object[reader.FieldCount];
@@ -428,13 +422,13 @@ namespace SqlServer
                             }
                             rows.Add(row);
                         }
-                        WriteColumns(w, reader, rows.Count == 0 ? types.Select(t => NVARCHAR).ToArray() : types);
+                        WriteColumns(w, reader, types);
                         foreach (object[] row in rows)
                         {
                             w.Write((byte)0xD1);
                             for (int i = 0; i < row.Length; i++)
                             {
-                                WriteValue(w, rows.Count == 0 ? NVARCHAR : types[i], row[i]);
+                                WriteValue(w, types[i], row[i]);
                             }
                         }
                         more = reader.NextResult() && reader.FieldCount > 0;
