@@ -120,8 +120,11 @@ namespace K3QGPTool
                 string PREFIX_MINUS = "-";
                 string strSql = string.Empty;
 
-                while ((line = sr.ReadLine()) != null)
+                while ((line = sr.ReadLine()) != null || strSql != String.Empty)
                 {
+                    // The end of the file ends the last batch as a GO line would.
+                    if (line == null)
+                        line = "GO";
                     // A whole line is skipped if it starts with "/" or "-", so code on the same
                     // line as a comment marker is dropped too.
                     if (line.StartsWith(PREFIX_SLASH) || line.StartsWith(PREFIX_MINUS))
@@ -171,7 +174,7 @@ namespace K3QGPTool
         /// <summary>
         /// This applies the grid to the database. It needs the validation host to answer and the
         /// licence check to pass. It is refused while DataFlag is -1, which is set when an import
-        /// finds no stock records.
+        /// finds no stock records, until an import finds some.
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
@@ -288,14 +291,13 @@ namespace K3QGPTool
                     }
                 }
 
-                // This line is reached only when nothing threw. After an exception the button
-                // stays disabled.
                 btnOK.Enabled = true;
                 txtLog.AppendText("[" + DateTime.Now.ToString() + "]------------执行完成-------------\r\n\r\n");
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString());
+                btnOK.Enabled = true;
             }
         }
 
@@ -354,44 +356,58 @@ namespace K3QGPTool
                                             left join t_Stock t3 on t2.FStockID=t3.FItemID 
                                             left join t_StockPlace t4 on t2.FStockPlaceID=t4.FSPID
                                             where t1.FNumber in (" + strMaterial + ")";
-                        SqlDataReader reader = DbHelperSQL.ExecuteReader(strSql);
-
-                        LogerHelper.CreateLogTxt(strSql);
-                        if (reader.HasRows)
+                        using (SqlDataReader reader = DbHelperSQL.ExecuteReader(strSql))
                         {
-                            while (reader.Read())
+                            LogerHelper.CreateLogTxt(strSql);
+                            if (reader.HasRows)
                             {
-                                bool hasFind = false;
-                                for (int i = 0; i < dataGridView1.Rows.Count; i++)
+                                DataFlag = 1;
+                                while (reader.Read())
                                 {
-                                    // A row matches a record when all of these agree: the item
-                                    // number; the warehouse name, with null treated as empty; the
-                                    // location, with null or empty treated as "*"; and the
-                                    // auxiliary property, where a Tag of "0" matches any value.
-                                    if (dataGridView1["ItemNumber", i].Value.ToString() == (reader["FNumber"] == null ? "" : reader["FNumber"].ToString())
-                                        && ((dataGridView1["StockName", i].Value == null ? "" : dataGridView1["StockName", i].Value.ToString()) == (reader["FStockName"] == null ? "" : reader["FStockName"].ToString()))
-                                        && ((dataGridView1["StockPlaceName", i].Value == null || dataGridView1["StockPlaceName", i].Value.ToString() == "") ? "*" : dataGridView1["StockPlaceName", i].Value.ToString()) == (reader["FStockPlaceName"] is DBNull ? "*" : reader["FStockPlaceName"].ToString())
-                                        && (dataGridView1["ItemName", i].Tag.ToString() == "0" || dataGridView1["ItemName", i].Tag.ToString() == reader["FAuxPropid"].ToString()))
+                                    bool hasFind = false;
+                                    for (int i = 0; i < dataGridView1.Rows.Count; i++)
                                     {
-                                        dataGridView1["StockName", i].Tag = reader["FStockID"];
-                                        dataGridView1["StockPlaceName", i].Tag = reader["FStockPlaceID"];
-                                        dataGridView1["ItemNumber", i].Tag = reader["FItemID"];
-                                        dataGridView1["ItemName", i].Value = reader["FName"];
-                                        dataGridView1["ItemName", i].Tag = reader["FAuxPropid"];
-                                        dataGridView1["KFFlag", i].Value = reader["FISKFPeriod"];
-                                        dataGridView1["KFFlag", i].Tag = reader["FISKFPeriod"];
-                                        dataGridView1["IsBatch", i].Value = reader["FBatchManager"];
-                                        dataGridView1["IsBatch", i].Tag = reader["FBatchManager"];
+                                        if (dataGridView1["ItemNumber", i].Value == null)
+                                            continue;
 
-                                        // A batch-managed item counts as found only when the row's
-                                        // batch number is not empty and equals the record's batch.
-                                        // Other items match on warehouse and location alone.
-                                        if (reader["FBatchManager"].ToString() == "True")
+                                        // A row matches a record when all of these agree: the item
+                                        // number; the warehouse name, with null treated as empty; the
+                                        // location, with null or empty treated as "*"; and the
+                                        // auxiliary property, where a Tag of "0" matches any value.
+                                        if (dataGridView1["ItemNumber", i].Value.ToString() == (reader["FNumber"] == null ? "" : reader["FNumber"].ToString())
+                                            && ((dataGridView1["StockName", i].Value == null ? "" : dataGridView1["StockName", i].Value.ToString()) == (reader["FStockName"] == null ? "" : reader["FStockName"].ToString()))
+                                            && ((dataGridView1["StockPlaceName", i].Value == null || dataGridView1["StockPlaceName", i].Value.ToString() == "") ? "*" : dataGridView1["StockPlaceName", i].Value.ToString()) == (reader["FStockPlaceName"] is DBNull ? "*" : reader["FStockPlaceName"].ToString())
+                                            && (dataGridView1["ItemName", i].Tag.ToString() == "0" || dataGridView1["ItemName", i].Tag.ToString() == reader["FAuxPropid"].ToString()))
                                         {
-                                            // Even when the batch does not match, the Tags and
-                                            // flags above have already been overwritten from this
-                                            // record.
-                                            if (dataGridView1["BatchNo", i].Value.ToString() != "" && dataGridView1["BatchNo", i].Value.ToString() == reader["FBatchNo"].ToString())
+                                            dataGridView1["StockName", i].Tag = reader["FStockID"];
+                                            dataGridView1["StockPlaceName", i].Tag = reader["FStockPlaceID"];
+                                            dataGridView1["ItemNumber", i].Tag = reader["FItemID"];
+                                            dataGridView1["ItemName", i].Value = reader["FName"];
+                                            dataGridView1["ItemName", i].Tag = reader["FAuxPropid"];
+                                            dataGridView1["KFFlag", i].Value = reader["FISKFPeriod"];
+                                            dataGridView1["KFFlag", i].Tag = reader["FISKFPeriod"];
+                                            dataGridView1["IsBatch", i].Value = reader["FBatchManager"];
+                                            dataGridView1["IsBatch", i].Tag = reader["FBatchManager"];
+
+                                            // A batch-managed item counts as found only when the row's
+                                            // batch number is not empty and equals the record's batch.
+                                            // Other items match on warehouse and location alone.
+                                            if (reader["FBatchManager"].ToString() == "True")
+                                            {
+                                                // Even when the batch does not match, the Tags and
+                                                // flags above have already been overwritten from this
+                                                // record.
+                                                if (dataGridView1["BatchNo", i].Value.ToString() != "" && dataGridView1["BatchNo", i].Value.ToString() == reader["FBatchNo"].ToString())
+                                                {
+                                                    hasFind = true;
+
+                                                    if (dataGridView1["InventoryQty", i].Value.ToString() != reader["FQty"].ToString())
+                                                    {
+                                                        dataGridView1["InventoryQty", i].Value = reader["FQty"];
+                                                    }
+                                                }
+                                            }
+                                            else
                                             {
                                                 hasFind = true;
 
@@ -401,52 +417,42 @@ namespace K3QGPTool
                                                 }
                                             }
                                         }
-                                        else
-                                        {
-                                            hasFind = true;
+                                    }
 
-                                            if (dataGridView1["InventoryQty", i].Value.ToString() != reader["FQty"].ToString())
-                                            {
-                                                dataGridView1["InventoryQty", i].Value = reader["FQty"];
-                                            }
-                                        }
+                                    // A stock record that no row matched is added as a new row and
+                                    // logged, so the user can check it and delete it.
+                                    if (!hasFind)
+                                    {
+                                        dataGridView1.Rows.Add(1);
+                                        // Mono's GetLastRow(DataGridViewElementStates.None) answers -1.
+                                        int rowIdx = dataGridView1.Rows.Count - 1;
+                                        dataGridView1["ItemNumber", rowIdx].Value = reader["FNumber"];
+                                        dataGridView1["ItemNumber", rowIdx].Tag = reader["FItemID"];
+                                        dataGridView1["ItemName", rowIdx].Value = reader["FName"];
+                                        dataGridView1["ItemName", rowIdx].Tag = reader["FAuxPropid"];
+                                        dataGridView1["KFFlag", rowIdx].Value = reader["FISKFPeriod"];
+                                        dataGridView1["KFFlag", rowIdx].Tag = reader["FISKFPeriod"];
+                                        dataGridView1["IsBatch", rowIdx].Value = reader["FBatchManager"];
+                                        dataGridView1["IsBatch", rowIdx].Tag = reader["FBatchManager"];
+                                        dataGridView1["BatchNo", rowIdx].Value = reader["FBatchNo"];
+                                        dataGridView1["StockName", rowIdx].Value = reader["FStockName"];
+                                        dataGridView1["StockName", rowIdx].Tag = reader["FStockID"];
+                                        dataGridView1["StockPlaceName", rowIdx].Value = reader["FStockPlaceName"];
+                                        dataGridView1["StockPlaceName", rowIdx].Tag = reader["FStockPlaceID"];
+                                        dataGridView1["InventoryQty", rowIdx].Value = reader["FQty"];
+                                        dataGridView1["KFPeriod", rowIdx].Value = reader["FKFPeriod"];
+                                        dataGridView1["StartDate", rowIdx].Value = reader["FKFDate"];
+                                        txtLog.AppendText("查询到的物料" + reader["FNumber"] + "即时库存记录与导入的信息不匹配，已添加该即时库存记录，请确认并删除无效记录！\r\n\r\n");
                                     }
                                 }
-
-                                // A stock record that no row matched is added as a new row and
-                                // logged, so the user can check it and delete it.
-                                if (!hasFind)
-                                {
-                                    dataGridView1.Rows.Add(1);
-                                    // Mono's GetLastRow(DataGridViewElementStates.None) answers -1.
-                                    int rowIdx = dataGridView1.Rows.Count - 1;
-                                    dataGridView1["ItemNumber", rowIdx].Value = reader["FNumber"];
-                                    dataGridView1["ItemNumber", rowIdx].Tag = reader["FItemID"];
-                                    dataGridView1["ItemName", rowIdx].Value = reader["FName"];
-                                    dataGridView1["ItemName", rowIdx].Tag = reader["FAuxPropid"];
-                                    dataGridView1["KFFlag", rowIdx].Value = reader["FISKFPeriod"];
-                                    dataGridView1["KFFlag", rowIdx].Tag = reader["FISKFPeriod"];
-                                    dataGridView1["IsBatch", rowIdx].Value = reader["FBatchManager"];
-                                    dataGridView1["IsBatch", rowIdx].Tag = reader["FBatchManager"];
-                                    dataGridView1["BatchNo", rowIdx].Value = reader["FBatchNo"];
-                                    dataGridView1["StockName", rowIdx].Value = reader["FStockName"];
-                                    dataGridView1["StockName", rowIdx].Tag = reader["FStockID"];
-                                    dataGridView1["StockPlaceName", rowIdx].Value = reader["FStockPlaceName"];
-                                    dataGridView1["StockPlaceName", rowIdx].Tag = reader["FStockPlaceID"];
-                                    dataGridView1["InventoryQty", rowIdx].Value = reader["FQty"];
-                                    dataGridView1["KFPeriod", rowIdx].Value = reader["FKFPeriod"];
-                                    dataGridView1["StartDate", rowIdx].Value = reader["FKFDate"];
-                                    txtLog.AppendText("查询到的物料" + reader["FNumber"] + "即时库存记录与导入的信息不匹配，已添加该即时库存记录，请确认并删除无效记录！\r\n\r\n");
-                                }
                             }
-                        }
-                        else
-                        {
-                            MessageBox.Show("根据导入的物料编码没有查询到相应即时库存记录，请确认登录账套及物料编码是否正确！");
-                            txtLog.AppendText("根据导入的物料编码没有查询到相应即时库存记录，请确认登录账套及物料编码是否正确！\r\n\r\n");
-                            // DataFlag is never set back to 1 in this form, so after this only a
-                            // fresh form allows the OK button again.
-                            DataFlag = -1;
+                            else
+                            {
+                                MessageBox.Show("根据导入的物料编码没有查询到相应即时库存记录，请确认登录账套及物料编码是否正确！");
+                                txtLog.AppendText("根据导入的物料编码没有查询到相应即时库存记录，请确认登录账套及物料编码是否正确！\r\n\r\n");
+                                // The next import that finds stock records sets DataFlag back to 1.
+                                DataFlag = -1;
+                            }
                         }
                     }
                 }
@@ -558,59 +564,60 @@ namespace K3QGPTool
                                             left join t_Stock t3 on t2.FStockID=t3.FItemID 
                                             left join t_StockPlace t4 on t2.FStockPlaceID=t4.FSPID
                                             where t1.FNumber='" + FNumber.Replace("'", "''") + "'";//自由项暂时用不到，忽略
-                        SqlDataReader reader = DbHelperSQL.ExecuteReader(strSql);
-
-                        if (reader.HasRows)
+                        using (SqlDataReader reader = DbHelperSQL.ExecuteReader(strSql))
                         {
-                            int i = 0;
-                            // Each stock record fills the next row down, starting at the edited
-                            // row. A row is added after every record, so the grid always ends with
-                            // one spare row. With two records, rows r and r+1 are filled and two
-                            // rows are appended.
-                            while (reader.Read())
+                            if (reader.HasRows)
                             {
-                                // Only the rows after the first need the item number written in;
-                                // the edited row already holds it.
-                                if (i > 0)
+                                int i = 0;
+                                // Each stock record fills the next row down, starting at the edited
+                                // row. A row is inserted after every record, so the filled rows are
+                                // followed by one spare row and the rows below move down. With two
+                                // records, rows r and r+1 are filled and two rows are inserted.
+                                while (reader.Read())
                                 {
-                                    dataGridView1["ItemNumber", e.RowIndex + i].Value = FNumber;
-                                }
-
-                                dataGridView1["ItemNumber", e.RowIndex + i].Tag = reader["FItemID"];
-                                dataGridView1["ItemName", e.RowIndex + i].Value = reader["FName"];
-                                dataGridView1["KFFlag", e.RowIndex + i].Value = reader["FISKFPeriod"];
-                                dataGridView1["KFFlag", e.RowIndex + i].Tag = reader["FISKFPeriod"];
-                                dataGridView1["IsBatch", e.RowIndex + i].Value = reader["FBatchManager"];
-                                dataGridView1["IsBatch", e.RowIndex + i].Tag = reader["FBatchManager"];
-                                dataGridView1["KFPeriod", e.RowIndex + i].Value = reader["FKFPeriod"];
-                                dataGridView1["BatchNo", e.RowIndex + i].Value = reader["FBatchNo"];
-                                dataGridView1["StartDate", e.RowIndex + i].Value = reader["FKFDate"];
-                                dataGridView1["StockName", e.RowIndex + i].Value = reader["FStockName"];
-                                dataGridView1["StockName", e.RowIndex + i].Tag = reader["FStockID"];
-                                dataGridView1["StockPlaceName", e.RowIndex + i].Value = reader["FStockPlaceName"];
-                                dataGridView1["StockPlaceName", e.RowIndex + i].Tag = reader["FStockPlaceID"];
-                                dataGridView1["InventoryQty", e.RowIndex + i].Value = reader["FQty"];
-
-                                // The end date is the start date plus the period rounded up to
-                                // whole days. A start date with a period of 15.5 gives a date 16
-                                // days later.
-                                if (reader["FKFPeriod"] != null && reader["FKFPeriod"].ToString() != "" && reader["FKFDate"] != null && reader["FKFDate"].ToString() != "")
-                                {
-                                    DateTime dStart, dEnd;
-                                    float dPeriod;
-                                    if (float.TryParse(reader["FKFPeriod"].ToString(), out dPeriod) && DateTime.TryParse(reader["FKFDate"].ToString(), out dStart))
+                                    // Only the rows after the first need the item number written in;
+                                    // the edited row already holds it.
+                                    if (i > 0)
                                     {
-                                        dEnd = dStart.AddDays(Math.Ceiling(dPeriod));
-                                        dataGridView1["EndDate", e.RowIndex + i].Value = dEnd.ToShortDateString();
+                                        dataGridView1["ItemNumber", e.RowIndex + i].Value = FNumber;
                                     }
+
+                                    dataGridView1["ItemNumber", e.RowIndex + i].Tag = reader["FItemID"];
+                                    dataGridView1["ItemName", e.RowIndex + i].Value = reader["FName"];
+                                    dataGridView1["KFFlag", e.RowIndex + i].Value = reader["FISKFPeriod"];
+                                    dataGridView1["KFFlag", e.RowIndex + i].Tag = reader["FISKFPeriod"];
+                                    dataGridView1["IsBatch", e.RowIndex + i].Value = reader["FBatchManager"];
+                                    dataGridView1["IsBatch", e.RowIndex + i].Tag = reader["FBatchManager"];
+                                    dataGridView1["KFPeriod", e.RowIndex + i].Value = reader["FKFPeriod"];
+                                    dataGridView1["BatchNo", e.RowIndex + i].Value = reader["FBatchNo"];
+                                    dataGridView1["StartDate", e.RowIndex + i].Value = reader["FKFDate"];
+                                    dataGridView1["StockName", e.RowIndex + i].Value = reader["FStockName"];
+                                    dataGridView1["StockName", e.RowIndex + i].Tag = reader["FStockID"];
+                                    dataGridView1["StockPlaceName", e.RowIndex + i].Value = reader["FStockPlaceName"];
+                                    dataGridView1["StockPlaceName", e.RowIndex + i].Tag = reader["FStockPlaceID"];
+                                    dataGridView1["InventoryQty", e.RowIndex + i].Value = reader["FQty"];
+
+                                    // The end date is the start date plus the period rounded up to
+                                    // whole days. A start date with a period of 15.5 gives a date 16
+                                    // days later.
+                                    if (reader["FKFPeriod"] != null && reader["FKFPeriod"].ToString() != "" && reader["FKFDate"] != null && reader["FKFDate"].ToString() != "")
+                                    {
+                                        DateTime dStart, dEnd;
+                                        float dPeriod;
+                                        if (float.TryParse(reader["FKFPeriod"].ToString(), out dPeriod) && DateTime.TryParse(reader["FKFDate"].ToString(), out dStart))
+                                        {
+                                            dEnd = dStart.AddDays(Math.Ceiling(dPeriod));
+                                            dataGridView1["EndDate", e.RowIndex + i].Value = dEnd.ToShortDateString();
+                                        }
+                                    }
+                                    dataGridView1.Rows.Insert(e.RowIndex + i + 1, 1);
+                                    i++;
                                 }
-                                dataGridView1.Rows.Add(1);
-                                i++;
                             }
-                        }
-                        else
-                        {
-                            MessageBox.Show("该物料编码不存在，请重新输入！");
+                            else
+                            {
+                                MessageBox.Show("该物料编码不存在，请重新输入！");
+                            }
                         }
                     }
                 }

@@ -27,6 +27,7 @@ namespace K3QGPTool
             }
             else
             {
+                response.Close();
                 throw new Exception(string.Format("Response return. status=({0}){1}", response.StatusCode, response.StatusDescription));
             }
             return str;

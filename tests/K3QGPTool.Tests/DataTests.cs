@@ -78,8 +78,8 @@ namespace K3QGPTool.Tests
             List<string> messages;
             Assert.Equal(1, RunScript("-- select * from nothing_here\n/* select * from nothing_here */\nselect 1\nGO  \nselect 2\nGO\n", out messages));
             Assert.Empty(messages);
-            Assert.Equal(0, RunScript("select 1\n  GO\n", out messages));
-            Assert.Empty(messages);
+            Assert.Equal(-2, RunScript("select * from nothing_here\n  GO\nselect 1\nGO\n", out messages));
+            Assert.Single(messages);
             Assert.Equal(-1, RunScript("select 1\nGO\nselect 2\nGO\nselect * from nothing_here\nGO\n", out messages));
             Assert.Contains("no such table: nothing_here", Assert.Single(messages));
             Assert.Equal(-2, RunScript("select * from nothing_here\nGO\n", out messages));

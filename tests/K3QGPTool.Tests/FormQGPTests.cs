@@ -33,6 +33,8 @@ namespace K3QGPTool.Tests
             using (FormQGP form = Ui.OpenForm())
             {
                 DataGridView grid = Ui.Get<DataGridView>(form, "dataGridView1");
+                // With one pooled connection, an edit that left its reader open would fail the next.
+                DbHelperSQL.connectionString += ";Max Pool Size=1;Connect Timeout=2";
                 Ui.Click(form, "btnAddRow");
                 Assert.Empty(Ui.Edit(form, "ItemNumber", 0, "01.001"));
 
@@ -55,6 +57,10 @@ namespace K3QGPTool.Tests
                 Assert.Equal(new DateTime(2026, 6, 1).AddDays(180).ToShortDateString(), grid["EndDate", 2].Value);
 
                 Assert.Equal(new[] { "该物料编码不存在，请重新输入！" }, Ui.Edit(form, "ItemNumber", 3, "99.999"));
+
+                // Typed again above filled rows, the item's two records push those rows down.
+                Assert.Empty(Ui.Edit(form, "ItemNumber", 1, "01.001"));
+                Assert.Equal(new[] { "01.001", "01.001", "01.001", null, "02.001", "99.999" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ItemNumber"].Value));
             }
         }
 

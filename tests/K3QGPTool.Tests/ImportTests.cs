@@ -97,9 +97,14 @@ namespace K3QGPTool.Tests
         {
             using (FormQGP form = Ui.OpenForm())
             {
+                DbHelperSQL.connectionString += ";Max Pool Size=1;Connect Timeout=2";
                 Assert.StartsWith("根据导入的物料编码没有查询到相应即时库存记录", Import(form, Sheet(Titles, new[] { "99.999", "", "30", "2026-01-15", "原料仓", "" })));
                 Assert.Equal(-1, form.DataFlag);
                 Assert.Equal(new[] { "检测到当前机器无法访问验证服务器，请联网后再重试！" }, Ui.Click(form, "btnOK"));
+
+                // A later import that finds its records lifts the refusal.
+                Assert.Null(Import(form, Sheet(Titles, new[] { "01.002", "", "30", "2026-01-15", "原料仓", "" })));
+                Assert.Equal(1, form.DataFlag);
             }
         }
     }
