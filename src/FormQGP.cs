@@ -570,15 +570,16 @@ namespace K3QGPTool
                             {
                                 int i = 0;
                                 // Each stock record fills the next row down, starting at the edited
-                                // row. A row is inserted after every record, so the filled rows are
-                                // followed by one spare row and the rows below move down. With two
-                                // records, rows r and r+1 are filled and two rows are inserted.
+                                // row. The first record adds one spare row at the end of the grid;
+                                // each later record gets a row inserted for it, so the rows below move
+                                // down. With two records, rows r and r+1 are filled.
                                 while (reader.Read())
                                 {
                                     // Only the rows after the first need the item number written in;
                                     // the edited row already holds it.
                                     if (i > 0)
                                     {
+                                        dataGridView1.Rows.Insert(e.RowIndex + i, 1);
                                         dataGridView1["ItemNumber", e.RowIndex + i].Value = FNumber;
                                     }
 
@@ -610,7 +611,8 @@ namespace K3QGPTool
                                             dataGridView1["EndDate", e.RowIndex + i].Value = dEnd.ToShortDateString();
                                         }
                                     }
-                                    dataGridView1.Rows.Insert(e.RowIndex + i + 1, 1);
+                                    if (i == 0)
+                                        dataGridView1.Rows.Add(1);
                                     i++;
                                 }
                             }

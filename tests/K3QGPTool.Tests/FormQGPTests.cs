@@ -60,7 +60,7 @@ namespace K3QGPTool.Tests
 
                 // Typed again above filled rows, the item's two records push those rows down.
                 Assert.Empty(Ui.Edit(form, "ItemNumber", 1, "01.001"));
-                Assert.Equal(new[] { "01.001", "01.001", "01.001", null, "02.001", "99.999" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ItemNumber"].Value));
+                Assert.Equal(new[] { "01.001", "01.001", "01.001", "02.001", "99.999", null }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ItemNumber"].Value));
             }
         }
 
