@@ -28,9 +28,8 @@ namespace K3QGPTool
                     writer.Close();
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                string str2 = exception.Message.ToString();
             }
         }
     }
